@@ -38,9 +38,10 @@ public class Ball : MonoBehaviour
     private void Awake()
     {
         instinct = this;
-        // The first extra row of enemies arrives after 20 seconds of play. GameOverEvent sets this
-        // same value again so that a replay starts on the same schedule.
+        // The first extra row of enemies arrives after 20 seconds of play, and the first speed-up after
+        // 60. GameOverEvent sets these same values again so that a replay starts on the same schedule.
         time_creat_enemy_mark = 20;
+        time_speed_mark = 60;
         ball_rect = GetComponent<RectTransform>();
         begin_vector = ball_rect.position;
         audio_source = GetComponent<AudioSource>();

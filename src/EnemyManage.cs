@@ -246,11 +246,11 @@ public class EnemyManage : MonoBehaviour
         if (start_game)
         {
             t -= Time.deltaTime;
-            // Lowers the shown number one step each time t crosses the next whole second.
+            // Shows the next whole second each time t crosses it, then lowers mark one step.
             if (t <= mark)
             {
-                mark--;
                 text_time.text = string.Format("{0}", mark);
+                mark--;
             }
             // At zero the countdown restarts at 20. Then possible unlocks are applied, effects are
             // re-rolled and pushed to live fruit, and the round counter advances.

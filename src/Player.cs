@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 /// <summary>
-/// Drag handler like MoveTest, but OnDrag does not clamp, so it does not enforce x_min and x_max.
+/// Drag handler that follows the pointer on the paddle's row, clamped between the inner edges of the walls.
 /// </summary>
 public class Player : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDragHandler
 {
@@ -77,6 +77,7 @@ public class Player : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDragHan
     public void OnDrag(PointerEventData eventData)               //拖动，直接调用拖动函数
     {
         SetDraggedPosition(eventData);
+        DragRangLimit();
     }
 
     public void OnEndDrag(PointerEventData eventData)            //结束拖动

@@ -45,10 +45,9 @@ public class PlayerMove : MonoBehaviour
     void Start()
     {
         player_rect = GetComponent<RectTransform>();
-        // Adds the wall's half height on the right wall and subtracts it on the left, unlike
-        // Player.
-        x_min = wall_left_rect.position.x - wall_left_rect.sizeDelta.y / 2f + player_rect.sizeDelta.x / 2f;
-        x_max = wall_right_rect.position.x + wall_right_rect.sizeDelta.y / 2f - player_rect.sizeDelta.x / 2f;
+        // The inner edges of the walls, as Player works them out.
+        x_min = wall_left_rect.position.x + wall_left_rect.sizeDelta.y / 2f + player_rect.sizeDelta.x / 2f;
+        x_max = wall_right_rect.position.x - wall_right_rect.sizeDelta.y / 2f - player_rect.sizeDelta.x / 2f;
     }
     private void Update()
     {

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// Counts mark down like EnemyManage's countdown, but it never rewrites the label after Awake and
-/// never resets t.
+/// Counts the label down from 20 like EnemyManage's countdown and restarts it at 20.
 /// </summary>
 public class SpecialTime : MonoBehaviour
 {
@@ -22,7 +21,15 @@ public class SpecialTime : MonoBehaviour
         t -= Time.deltaTime;
         if (t <= mark)
         {
+            text_time.text = string.Format("{0}", mark);
             mark--;
+        }
+        if (t <= 0)
+        {
+            t = 20f;
+            mark = 20;
+            text_time.text = string.Format("{0}", mark);
+            mark = 19;
         }
     }
 
