@@ -69,7 +69,7 @@ public class Scene
         EnemyManage enemy_manage = enemy_manage_go.AddComponent<EnemyManage>();
         foreach (FruitsType kind in Enum.GetValues<FruitsType>().Skip(1))
         {
-            GameObject fruit = Make(kind.ToString(), prefabs, -1000, 0, 120, 120, "Enemy");
+            GameObject fruit = Make(kind.ToString(), prefabs, -1000, 0, 100, 100, "Enemy");
             fruit.AddComponent<Collider2D>();
             fruit.AddComponent<Enemy>();
             enemy_manage.go_scenes_enemy_all.Add(fruit);
@@ -80,7 +80,7 @@ public class Scene
         // Slot 101 is top left; the next row down is +6.
         for (int i = 0; i < 24; i++)
         {
-            slots.Add(Make("Slot" + (101 + i), enemy_manage_go.transform, 140 + 160 * (i % 6), 1700 - 160 * (i / 6), 120, 120).transform);
+            slots.Add(Make("Slot" + (101 + i), enemy_manage_go.transform, 140 + 160 * (i % 6), 1700 - 160 * (i / 6), 100, 100).transform);
         }
         enemy_manage.text_time = Make("Time", canvas, 540, 1840, 120, 60).AddComponent<Text>();
         enemy_manage.fruits = Make("Fruits", canvas, 540, 120, 600, 120);

@@ -207,6 +207,9 @@ public class Ball : MonoBehaviour
                     // before taking in the new enemy's type. This is why ball_type is only updated
                     // after the bounce.
                     BallEvent();                     //两类球事件触发
+                    // The bounce turns the direction that BallEvent may have just changed.
+                    x = direction_vector.x;
+                    y = direction_vector.y;
                     //除了无效球与可控制方向的球
                     if (direction_change)
                     {
