@@ -127,6 +127,12 @@ public class Scene
             switch (words[0])
             {
                 case "start":
+                    // The button shows before the first game and on the game over panel only.
+                    if (Ball.instinct.enabled)
+                    {
+                        Console.WriteLine("start: the game is on");
+                        return;
+                    }
                     game_over_panel.SetActive(false);
                     game_start_manage.GameStartEvent();
                     break;
