@@ -213,12 +213,12 @@ public class Ball : MonoBehaviour
                     //除了无效球与可控制方向的球
                     if (direction_change)
                     {
-                        // If the contact point is above the ball's centre, it counts as a top or
-                        // bottom face hit and y flips. A hit below the centre flips x, unless it
-                        // is exactly centred.
+                        // If the contact point lies further above or below the ball's centre than
+                        // to its side, it counts as a top or bottom face hit and y flips. Else x
+                        // flips, unless it is exactly centred.
                         float temp_i = contruct_point.y - ball_rect.position.y;
                         float temp_index = contruct_point.x - ball_rect.position.x;
-                        if (temp_i > 0)
+                        if (Mathf.Abs(temp_i) > Mathf.Abs(temp_index))
                         {
                             direction_vector = new Vector3(x, -y, 0);
                         }

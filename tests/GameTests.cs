@@ -158,6 +158,13 @@ public class GameTests
         Assert.Null(Fruit(scene, slot));
         Assert.Contains(slot, EnemyManage.instinct.enemy_hide_index_list);
         Assert.Equal(count - 1, EnemyManage.instinct.count_scene_enemy);
+
+        // Falling onto the top of another fruit near its edge, the ball bounces back up.
+        Ball.instinct.enabled = true;
+        Vector3 top = EnemyManage.instinct.GetComponentsInChildren<Enemy>()[0].transform.position;
+        Ball.instinct.transform.position = new Vector3(top.x + 40, top.y + 71, 0);
+        scene.Do("wait 0.02");
+        Assert.True(Step(scene).y > 0);
     }
 
     [Fact]
