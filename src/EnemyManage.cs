@@ -11,8 +11,8 @@ public class EnemyManage : MonoBehaviour
 {
     #region 存储所有信息索引
     /// <summary>
-    /// Slot ids picked for the current spawn batch. Filled by ConfirmCreatFruirtsLocation and
-    /// emptied by CreatFruirts once the fruit exist.
+    /// Slot ids picked for the current spawn batch. Filled by ConfirmCreatFruitsLocation and
+    /// emptied by CreatFruits once the fruit exist.
     /// </summary>
     private List<int> enemy_creat_index_list = new List<int>(); //敌人数组，保存随机水果出生地
 
@@ -30,7 +30,7 @@ public class EnemyManage : MonoBehaviour
     public List<Transform> enemy_transform_list = new List<Transform>();//所有敌人生成地址
 
     /// <summary>
-    /// Fruit prefabs, indexed by the FruitsType order used in CreatFruirts (Apple 0 through
+    /// Fruit prefabs, indexed by the FruitsType order used in CreatFruits (Apple 0 through
     /// Watermelone 8).
     /// </summary>
     public List<GameObject> go_scenes_enemy_all = new List<GameObject>();//敌人GO集合
@@ -96,7 +96,7 @@ public class EnemyManage : MonoBehaviour
     /// <summary>
     /// Increments before each spawn, so the first fruit of a game gets 1002.
     /// </summary>
-    private int fruist_index;//水果索引水果为1001/n
+    private int fruits_index;//水果索引水果为1001/n
 
     public int test_bool;
     public int count_scene_enemy;//当前场景中的敌人数量
@@ -141,7 +141,7 @@ public class EnemyManage : MonoBehaviour
         #region 重新初始化随机数列表
         count_scene_enemy = 0;
 
-        fruist_index = 1001;
+        fruits_index = 1001;
 
         // Rebuilds the 24 free slot ids, 101 to 124. GameOverEvent clears this list, so it is not
         // duplicated between games.
@@ -180,7 +180,7 @@ public class EnemyManage : MonoBehaviour
         // buff_fruits_enemy_dic. A second start without a game over would throw.
         EnemyAndFruitsTypeAll();
 
-        // Unlocks one effect and two fruit kinds. ComfirmBuffType(1) needs at least one of each.
+        // Unlocks one effect and two fruit kinds. ConfirmBuffType(1) needs at least one of each.
         AddEnemyType();
 
         AddFruitsType();
@@ -396,31 +396,31 @@ public class EnemyManage : MonoBehaviour
         // bounds match the unlock rounds in AddType.
         if (bout_buff <= 2)
         {
-            ComfirmBuffType(1);
+            ConfirmBuffType(1);
 
             CreatBuff(1);
         }
         else if (bout_buff > 2 && bout_buff <= 5)
         {
-            ComfirmBuffType(2);
+            ConfirmBuffType(2);
 
             CreatBuff(2);
         }
         else if (bout_buff > 5 && bout_buff <= 9)
         {
-            ComfirmBuffType(3);
+            ConfirmBuffType(3);
 
             CreatBuff(3);
         }
         else if (bout_buff > 9 && bout_buff <= 14)
         {
-            ComfirmBuffType(4);
+            ConfirmBuffType(4);
 
             CreatBuff(4);
         }
         else
         {
-            ComfirmBuffType(5);
+            ConfirmBuffType(5);
 
             CreatBuff(5);
 
@@ -431,7 +431,7 @@ public class EnemyManage : MonoBehaviour
     /// <summary>
     /// 解锁Buff类型,获取随机的buff类型
     /// </summary>
-    private void ComfirmBuffType(int buff_count)
+    private void ConfirmBuffType(int buff_count)
     {
         buff_enemy_type_creat_list.Clear();
 
@@ -637,18 +637,18 @@ public class EnemyManage : MonoBehaviour
         // Random.Range with int arguments excludes the maximum, hence max + 1.
         int creat_count = Random.Range(min, max + 1);
 
-        ConfirmFruirtsType(creat_count);
+        ConfirmFruitsType(creat_count);
 
-        ConfirmCreatFruirtsLocation();
+        ConfirmCreatFruitsLocation();
 
         //创建怪兽
-        CreatFruirts();
+        CreatFruits();
     }
 
     /// <summary>
     /// 确定水果类型
     /// </summary>
-    private void ConfirmFruirtsType(int creat_count)
+    private void ConfirmFruitsType(int creat_count)
     {
         count_enemy = creat_count;
 
@@ -688,7 +688,7 @@ public class EnemyManage : MonoBehaviour
     /// <summary>
     /// 确定生成水果的地址
     /// </summary>
-    private void ConfirmCreatFruirtsLocation()
+    private void ConfirmCreatFruitsLocation()
     {
         for (int i = 0; i < count_enemy; i++)
         {
@@ -710,7 +710,7 @@ public class EnemyManage : MonoBehaviour
     /// <summary>
     /// 创建水果
     /// </summary>
-    private void CreatFruirts()
+    private void CreatFruits()
     {
 
         int count_fruits = scenes_fruits_type_creat_list.Count;
@@ -718,7 +718,7 @@ public class EnemyManage : MonoBehaviour
         for (int i = 0; i < count_fruits; i++)
         {
             count_scene_enemy++;
-            fruist_index++;
+            fruits_index++;
             int enemy_index = enemy_creat_index_list[i];
             FruitsType fruitstype = scenes_fruits_type_creat_list[i];
             int type_index = 0;
@@ -757,13 +757,13 @@ public class EnemyManage : MonoBehaviour
             Enemy _enemy = Instantiate(go_scenes_enemy_all[type_index], enemy_transform_list[enemy_index - 101], false).GetComponent<Enemy>();
 
 
-            scenes_fruits_go_dic.Add(fruist_index, _enemy);
+            scenes_fruits_go_dic.Add(fruits_index, _enemy);
             //赋值添加生成的Enemy索引
             _enemy.enemy_type = buff_fruits_enemy_dic[fruitstype];
 
             _enemy.location_index = enemy_index;
 
-            _enemy.go_index = fruist_index;
+            _enemy.go_index = fruits_index;
 
             _enemy.fruits_type = fruitstype;
         }

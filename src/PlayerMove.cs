@@ -20,8 +20,8 @@ public class PlayerMove : MonoBehaviour
     private float x_min;
     private float x_max;
 
-    private bool is_mouse_dowen;
-    private Vector3 last_mosue_position = Vector3.zero;
+    private bool is_mouse_down;
+    private Vector3 last_mouse_position = Vector3.zero;
 
     public static PlayerMove instinct;
 
@@ -53,20 +53,20 @@ public class PlayerMove : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            is_mouse_dowen = true;
+            is_mouse_down = true;
         }
         if (Input.GetMouseButtonUp(0))
         {
-            is_mouse_dowen = false;
+            is_mouse_down = false;
             // Vector3.zero means there is no previous sample, so the first frame after a press
             // only records the position.
-            last_mosue_position = Vector3.zero;
+            last_mouse_position = Vector3.zero;
         }
-        if (is_mouse_dowen)
+        if (is_mouse_down)
         {
-            if(last_mosue_position != Vector3.zero)
+            if(last_mouse_position != Vector3.zero)
             {
-                Vector3 distance = Camera.main.ScreenToWorldPoint(Input.mousePosition) - last_mosue_position;
+                Vector3 distance = Camera.main.ScreenToWorldPoint(Input.mousePosition) - last_mouse_position;
                 Vector3 pos1 = player_rect.position;
                 // A world delta of 0.02 times 250 moves the paddle 5 units.
                 float zengliang = distance.x * speed;
@@ -80,32 +80,32 @@ public class PlayerMove : MonoBehaviour
                 pos1.x += zengliang;
                 player_rect.position = pos1;
             }
-            last_mosue_position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            last_mouse_position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 
     private void OnMouseDrag()
     {
-        if (is_mouse_dowen)
+        if (is_mouse_down)
         {
-            if (last_mosue_position != Vector3.zero)
+            if (last_mouse_position != Vector3.zero)
             {
-                Vector3 distance = Camera.main.ScreenToWorldPoint(Input.mousePosition) - last_mosue_position;
+                Vector3 distance = Camera.main.ScreenToWorldPoint(Input.mousePosition) - last_mouse_position;
                 Vector3 pos1 = this.transform.position;
                 pos1.x += distance.x;
                 this.transform.position = pos1;
             }
-            last_mosue_position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            last_mouse_position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
     }
     private void OnMouseDown()
     {
-        is_mouse_dowen = true;
+        is_mouse_down = true;
     }
 
     private void OnMouseUp()
     {
-        is_mouse_dowen = false;
-        last_mosue_position = Vector3.zero;
+        is_mouse_down = false;
+        last_mouse_position = Vector3.zero;
     }
 }

@@ -9,10 +9,10 @@ public class Test : MonoBehaviour
     {
         // GetComponentsInChildren includes this object's own Transform first, so the loop starts
         // at 1 to keep only the children.
-        Transform[] chidren = this.GetComponentsInChildren<Transform>();
-        for (int i = 1; i < chidren.Length; i ++)
+        Transform[] children = this.GetComponentsInChildren<Transform>();
+        for (int i = 1; i < children.Length; i ++)
         {
-            enemy_transform_list.Add(chidren[i]);
+            enemy_transform_list.Add(children[i]);
         }
     }
 
