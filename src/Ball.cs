@@ -192,8 +192,7 @@ public class Ball : MonoBehaviour
                     direction_vector = new Vector3(x, -y, 0);
                     break;
                 case "Enemy":
-                    ContactPoint2D temp_contactpoint = collision.contacts[0];
-                    Vector3 contruct_point = temp_contactpoint.point;
+                    Vector3 contact_point = collision.contacts[0].point;
                     Enemy temp_enemy = collision.gameObject.GetComponent<Enemy>();
                     // SendData writes enemy_death, enemy_type, fruits_type and location into this
                     // ball. An enemy that is already dying returns death as true, so the ball
@@ -216,15 +215,15 @@ public class Ball : MonoBehaviour
                         // If the contact point lies further above or below the ball's centre than
                         // to its side, it counts as a top or bottom face hit and y flips. Else x
                         // flips, unless it is exactly centred.
-                        float temp_i = contruct_point.y - ball_rect.position.y;
-                        float temp_index = contruct_point.x - ball_rect.position.x;
-                        if (Mathf.Abs(temp_i) > Mathf.Abs(temp_index))
+                        float offset_y = contact_point.y - ball_rect.position.y;
+                        float offset_x = contact_point.x - ball_rect.position.x;
+                        if (Mathf.Abs(offset_y) > Mathf.Abs(offset_x))
                         {
                             direction_vector = new Vector3(x, -y, 0);
                         }
                         else
                         {
-                            if (temp_index == 0)
+                            if (offset_x == 0)
                             {
                                 direction_vector = new Vector3(x, -y, 0);
                             }

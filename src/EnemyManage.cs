@@ -678,9 +678,9 @@ public class EnemyManage : MonoBehaviour
                 }
 
                 // Fruit kinds may repeat here, unlike effect picks.
-                FruitsType fruit_index = scenes_fruits_type_exist_list[number_];
+                FruitsType fruits_type = scenes_fruits_type_exist_list[number_];
 
-                scenes_fruits_type_creat_list.Add(fruit_index);
+                scenes_fruits_type_creat_list.Add(fruits_type);
             }
         }
     }
