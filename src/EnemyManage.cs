@@ -355,8 +355,7 @@ public class EnemyManage : MonoBehaviour
             // the last index gets the remainder: with count 3, distance is 333 and index 2 covers
             // 666 to 1000.
             int distance = 1000 / count;
-            // Integer division already truncates here, so FloorToInt does not change the result.
-            int number = Mathf.FloorToInt(Random.Range(0, 1001) / distance);
+            int number = Random.Range(0, 1001) / distance;
             if (number >= count)
             {
                 number = count - 1;
@@ -376,7 +375,7 @@ public class EnemyManage : MonoBehaviour
         if (count > 0)
         {
             int distance = 1000 / count;
-            int number = Mathf.FloorToInt(Random.Range(0, 1001) / distance);
+            int number = Random.Range(0, 1001) / distance;
             if (number >= count)
             {
                 number = count - 1;
@@ -459,7 +458,7 @@ public class EnemyManage : MonoBehaviour
 
             int distance_enemy_type = 1000 / count_type_temp_now;
 
-            int number_enemy_type = Mathf.FloorToInt(Random.Range(0, 1001) / distance_enemy_type);
+            int number_enemy_type = Random.Range(0, 1001) / distance_enemy_type;
 
             if (number_enemy_type >= count_type_temp_now)
             {
@@ -509,7 +508,7 @@ public class EnemyManage : MonoBehaviour
 
             int distance_fruits_type = 1000 / count_type_temp_now;
 
-            int number_fruits_type = Mathf.FloorToInt(Random.Range(0, 1001) / distance_fruits_type);
+            int number_fruits_type = Random.Range(0, 1001) / distance_fruits_type;
             if (number_fruits_type >= count_type_temp_now)
             {
                 number_fruits_type = count_type_temp_now - 1;
@@ -669,7 +668,7 @@ public class EnemyManage : MonoBehaviour
 
                 int distance_ = 1000 / max_type1;
 
-                int number_ = Mathf.FloorToInt(Random.Range(0, 1001) / distance_);
+                int number_ = Random.Range(0, 1001) / distance_;
 
 
                 if (number_ >= max_type1)
@@ -693,7 +692,7 @@ public class EnemyManage : MonoBehaviour
         for (int i = 0; i < count_enemy; i++)
         {
             int distance = 1000 / enemy_hide_index_list.Count;
-            int number = Mathf.FloorToInt(Random.Range(0, 1001) / distance);
+            int number = Random.Range(0, 1001) / distance;
 
             if (number >= enemy_hide_index_list.Count)
             {
@@ -810,8 +809,8 @@ public class EnemyManage : MonoBehaviour
             {
                 count_tong_xiao = _enemies.Count;
                 var random_number = Random.Range(0, 1001);
-                var distance = Mathf.FloorToInt(1000 / count_tong_xiao);
-                var number = Mathf.FloorToInt(random_number / distance);
+                var distance = 1000 / count_tong_xiao;
+                var number = random_number / distance;
                 if (number >= count_tong_xiao)
                 {
                     number = count_tong_xiao - 1;

@@ -39,7 +39,6 @@ namespace UnityEngine
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     public static class Random
